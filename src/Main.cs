@@ -1,13 +1,11 @@
 using BepInEx;
 using EntityStates;
 using EntityStates.Croco;
-using MonoMod.Cil;
 using RoR2;
 using RoR2.Skills;
 using System;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
-using UnityEngine.Networking;
 
 namespace ZalveRix {
   [BepInPlugin(PluginGUID, PluginName, PluginVersion)]
