@@ -4,6 +4,7 @@ using EntityStates.Croco;
 using RoR2;
 using RoR2.Skills;
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 
@@ -14,6 +15,7 @@ namespace ZalveRix {
     public const string PluginAuthor = "VELREZO";
     public const string PluginName = "LeapSkills";
     public const string PluginVersion = "1.0.1";
+    private Dictionary<SkillDef, int> leaping = new Dictionary<SkillDef, int>();
     public void Awake() {
       var loadingTask = Addressables.LoadAssetAsync<GameObject>("RoR2/Base/Croco/CrocoBody.prefab");
       var body = loadingTask.WaitForCompletion();
@@ -49,9 +51,9 @@ namespace ZalveRix {
       var skills = self.skillLocator;
       if (skills) {
         var primary = skills.primary;
-        // Only resets the flag when it is currently false, restoring sprint cancelling once the
+        // Restores sprint cancelling only for a skill whose flag a leap lifted, once the last such
         // leap ends.
-        if (primary && !primary.skillDef.canceledFromSprinting) {
+        if (primary && leaping.GetValueOrDefault(primary.skillDef) > 0 && --leaping[primary.skillDef] == 0) {
           primary.skillDef.canceledFromSprinting = true;
         }
       }
@@ -64,8 +66,9 @@ namespace ZalveRix {
         var primary = skills.primary;
         // The flag lives on the shared SkillDef, so this change applies to every body using that
         // primary skill until OnExit restores it.
-        if (primary && primary.skillDef.canceledFromSprinting) {
+        if (primary && (primary.skillDef.canceledFromSprinting || leaping.GetValueOrDefault(primary.skillDef) > 0)) {
           primary.skillDef.canceledFromSprinting = false;
+          leaping[primary.skillDef] = leaping.GetValueOrDefault(primary.skillDef) + 1;
         }
       }
       orig(self);

@@ -29,6 +29,11 @@ public class Tests {
     Assert.False(skills.primary.skillDef.canceledFromSprinting);
     leap.OnExit();
     Assert.True(skills.primary.skillDef.canceledFromSprinting);
+    skills.primary.skillDef.canceledFromSprinting = false;
+    leap.OnEnter();
+    leap.OnExit();
+    Assert.False(skills.primary.skillDef.canceledFromSprinting);
+    skills.primary.skillDef.canceledFromSprinting = true;
     leap = new BaseLeap();
     leap.OnEnter();
     leap.OnExit();
