@@ -33,7 +33,6 @@ public class Tests {
     leap.OnEnter();
     leap.OnExit();
     Assert.False(skills.primary.skillDef.canceledFromSprinting);
-    skills.primary.skillDef.canceledFromSprinting = true;
     leap = new BaseLeap();
     leap.OnEnter();
     leap.OnExit();
