@@ -17,8 +17,7 @@ namespace ZalveRix {
     public const string PluginVersion = "1.0.1";
     private Dictionary<SkillDef, int> leaping = new Dictionary<SkillDef, int>();
     public void Awake() {
-      var loadingTask = Addressables.LoadAssetAsync<GameObject>("RoR2/Base/Croco/CrocoBody.prefab");
-      var body = loadingTask.WaitForCompletion();
+      var body = Addressables.LoadAssetAsync<GameObject>("RoR2/Base/Croco/CrocoBody.prefab").WaitForCompletion();
       foreach(var i in body.GetComponents<EntityStateMachine>()) {
         // Stop if a "Leap" machine already exists, so a second Awake does not add duplicate
         // machines or grow the network list again.
